@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace WordToImage
+{
+    public partial class App : Application
+    {
+    }
+}
