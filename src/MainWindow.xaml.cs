@@ -55,15 +55,15 @@ namespace WordToImage
         {
             var qq = new Microsoft.Office.Interop.Word.ApplicationClass();
             var documents = qq.Documents;
-            // The file is opened through Documents.Add, as a new document based on it, so
-            // ActiveDocument below refers to that copy.
-            documents.Add(filePath,Missing.Value,Missing.Value,Missing.Value);
             var documentName = Path.GetFileNameWithoutExtension(filePath) + ".xps";
             // The XPS file goes next to the program under the source's base name, replacing any
             // earlier export with the same name.
             var fullName = Path.Combine(_path, documentName);
             try
             {
+                // The file is opened through Documents.Add, as a new document based on it, so
+                // ActiveDocument below refers to that copy.
+                documents.Add(filePath,Missing.Value,Missing.Value,Missing.Value);
                 //使用Word的ExportAsFixedFormat方法将Word文档转换为Xps对象
                 qq.ActiveDocument.ExportAsFixedFormat(OutputFileName: fullName, ExportFormat: WdExportFormat.wdExportFormatXPS,
                                                       OpenAfterExport: false, OptimizeFor: WdExportOptimizeFor.wdExportOptimizeForPrint,
@@ -77,8 +77,8 @@ namespace WordToImage
             }
             catch (System.Exception)
             {
-                // An empty result tells the caller that export failed and that no image step
-                // should run.
+                // An empty result tells the caller that opening or export failed and that no
+                // image step should run.
                 return string.Empty;
             }
             finally
