@@ -163,12 +163,14 @@ namespace WordToImage
             }
             finally
             {
-                // The array stays null if paging fails before it is created, so streams are
-                // released only when it exists.
+                // The array stays null if paging fails before it is created, and its entries stay
+                // null past a page that fails, so only the streams that exist are released.
                 if (pageImageStream != null)
                 {
                     foreach (MemoryStream ms in pageImageStream)
                     {
+                        if (ms == null)
+                            continue;
                         ms.Close();
                         ms.Dispose();
                     }
