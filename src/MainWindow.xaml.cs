@@ -175,7 +175,8 @@ namespace WordToImage
                         ms.Dispose();
                     }
                 }
-
+                // Closing the XPS package releases its file, so a later export can overwrite it.
+                xpsDoc.Close();
             }
 
             return true;
