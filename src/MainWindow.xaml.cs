@@ -53,8 +53,8 @@ namespace WordToImage
         /// <returns>返回xps的绝对路径</returns>
         public string ConvertDocToXps(string filePath)
         {
-            var qq = new Microsoft.Office.Interop.Word.ApplicationClass();
-            var documents = qq.Documents;
+            var wordApplication = new Microsoft.Office.Interop.Word.ApplicationClass();
+            var documents = wordApplication.Documents;
             var documentName = Path.GetFileNameWithoutExtension(filePath) + ".xps";
             // The XPS file goes next to the program under the source's base name, replacing any
             // earlier export with the same name.
@@ -65,7 +65,7 @@ namespace WordToImage
                 // ActiveDocument below refers to that copy.
                 documents.Add(filePath,Missing.Value,Missing.Value,Missing.Value);
                 //使用Word的ExportAsFixedFormat方法将Word文档转换为Xps对象
-                qq.ActiveDocument.ExportAsFixedFormat(OutputFileName: fullName, ExportFormat: WdExportFormat.wdExportFormatXPS,
+                wordApplication.ActiveDocument.ExportAsFixedFormat(OutputFileName: fullName, ExportFormat: WdExportFormat.wdExportFormatXPS,
                                                       OpenAfterExport: false, OptimizeFor: WdExportOptimizeFor.wdExportOptimizeForPrint,
                                                       Range: WdExportRange.wdExportAllDocument, From: 1, To: 1,
                                                       Item: WdExportItem.wdExportDocumentContent,
@@ -87,7 +87,7 @@ namespace WordToImage
                 documents.Close(Missing.Value,Missing.Value,Missing.Value);
                 // Each call starts a separate Word process, so it must be quit here on both
                 // success and failure or it keeps running in the background.
-                qq.Quit(Missing.Value, Missing.Value, Missing.Value);
+                wordApplication.Quit(Missing.Value, Missing.Value, Missing.Value);
             }
 
             return fullName;
